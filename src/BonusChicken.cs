@@ -1,0 +1,10 @@
+/// <summary>
+/// Values follow declaration order from 0, so reordering shifts serialized values.
+/// </summary>
+public enum BonusChicken
+{
+    BOOST,
+    NEGATIVE,
+    SMOKER,
+    NONE,
+}
