@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BonusShoutEndGame : MonoBehaviour
+{
+    // Set by GameManager when the end-game scene loads, from the last round's scores.
+    public ColorTeam colorWin;
+}
