@@ -18,7 +18,7 @@ namespace UnityEngine
         public static readonly Dictionary<string, int> Layers = new Dictionary<string, int>();
         /// <summary>Set by Application.Quit; the host's loop ends on it.</summary>
         public static bool quitting { get; internal set; }
-        public static string activeScene { get; private set; }
+        internal static string activeScene;
 
         internal class Routine { public MonoBehaviour owner; public IEnumerator body; public double resumeAt; public int frame; }
 

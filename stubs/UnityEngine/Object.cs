@@ -22,7 +22,7 @@ namespace UnityEngine
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation);
 
         // Takes effect at the end of the frame in which the delay has run out.
-        public static void Destroy(Object obj, float t = 0f) => Engine.destroys.Add((obj, Time.time + t));
+        public static void Destroy(Object obj, float t = 0f) => Engine.destroys.Add((obj, Engine.now + t));
 
         public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).transform.root.gameObject.kept = true;
 
