@@ -155,7 +155,6 @@ namespace UnityEngine
             foreach (Component c in g.components) c.destroyed = true;
             g.transform.parent?.children.Remove(g.transform);
             live.Remove(g);
-            routines.RemoveAll(r => !r.owner);
         }
 
         // Copies the whole hierarchy with every serialized field; references into the copied
