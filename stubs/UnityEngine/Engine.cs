@@ -98,14 +98,17 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Live() => live.Where(g => g.activeInHierarchy).ToArray();
 
+        // The components of type T on live, active objects, as they stand now.
+        internal static T[] Live<T>() => Live().SelectMany(g => g.components.OfType<T>()).ToArray();
+
         static IEnumerable<MonoBehaviour> Behaviours() =>
-            Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray().Where(b => b.enabled && b.awoken && b.gameObject.activeInHierarchy);
+            Live<MonoBehaviour>().Where(b => b.enabled && b.awoken && b.gameObject.activeInHierarchy);
 
         // Awake once for every script on a live, active object, unless a scene is still being built.
         internal static void Wake()
         {
             if (building) return;
-            foreach (MonoBehaviour b in Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray())
+            foreach (MonoBehaviour b in Live<MonoBehaviour>())
             {
                 if (b.awoken) continue;
                 b.awoken = true;
@@ -133,7 +136,11 @@ namespace UnityEngine
         // OnTriggerEnter goes to both objects in the step where two enabled colliders start to overlap.
         static void Physics()
         {
-            CapsuleCollider[] colliders = Live().SelectMany(g => g.components.OfType<CapsuleCollider>()).Where(c => c.enabled).ToArray();
+            CapsuleCollider[] colliders = Live<CapsuleCollider>().Where(c => c.enabled).ToArray();
+            void Send(Collider to, Collider other)
+            {
+                foreach (MonoBehaviour s in to.gameObject.components.OfType<MonoBehaviour>().ToArray()) Call(s, "OnTriggerEnter", other);
+            }
             var overlapping = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
@@ -142,8 +149,8 @@ namespace UnityEngine
                     if (Vector3.Distance(a.transform.position, b.transform.position) >= a.radius + b.radius) continue;
                     overlapping.Add((a, b));
                     if (touching.Contains((a, b))) continue;
-                    foreach (MonoBehaviour s in a.gameObject.components.OfType<MonoBehaviour>().ToArray()) Call(s, "OnTriggerEnter", b);
-                    foreach (MonoBehaviour s in b.gameObject.components.OfType<MonoBehaviour>().ToArray()) Call(s, "OnTriggerEnter", a);
+                    Send(a, b);
+                    Send(b, a);
                 }
             touching = overlapping;
         }

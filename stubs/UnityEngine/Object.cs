@@ -26,14 +26,14 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).transform.root.gameObject.kept = true;
 
-        public static T[] FindObjectsOfType<T>() => Engine.Live().SelectMany(g => g.components.OfType<T>()).ToArray();
+        public static T[] FindObjectsOfType<T>() => Engine.Live<T>();
     }
 
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        // asset: a prefab built by the host, never part of a scene; kept: DontDestroyOnLoad.
-        internal bool asset, kept;
+        // Kept by DontDestroyOnLoad.
+        internal bool kept;
 
         public string tag = "Untagged";
         public int layer;
@@ -43,9 +43,9 @@ namespace UnityEngine
         public GameObject(string name = "GameObject")
         {
             this.name = name;
-            asset = Engine.makingPrefab;
             transform = (Transform)AddRaw(typeof(Transform));
-            if (!asset) Engine.live.Add(this);
+            // A prefab built by the host is in no scene.
+            if (!Engine.makingPrefab) Engine.live.Add(this);
         }
 
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
