@@ -38,7 +38,6 @@ public class Character : MonoBehaviour
 
 	void Update ()
 	{
-		FireTissue();
 	}
 
 	public void Sneeze()
@@ -47,17 +46,18 @@ public class Character : MonoBehaviour
 		{
 			atchoum.Play();
 		}
+		FireTissue();
 	}
 
 	[SerializeField] Vector3 forceVector = new Vector3(0, 1, 1);
 	public void FireTissue()
 	{
-		// Runs every frame from Update, pushing the prefab asset's Rigidbody, so a missing
-		// Rigidbody throws each frame.
+		// Runs with each sneeze: a new tissue is pushed where the mage faces, so a tissue prefab
+		// without a Rigidbody throws.
 		if (prefabTissue)
 		{
-			Rigidbody tissueRigidbody = prefabTissue.GetComponent<Rigidbody>();
-			tissueRigidbody.AddForce(forceVector);
+			Rigidbody tissueRigidbody = Instantiate(prefabTissue, transform.position, Quaternion.identity).GetComponent<Rigidbody>();
+			tissueRigidbody.AddForce(transform.TransformDirection(forceVector));
 		}
 	}
 }

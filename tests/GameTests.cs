@@ -141,16 +141,20 @@ public class GameTests
     }
 
     [Fact]
-    public void Sneezing_SoundsAtOnce_ParticlesAndHitboxHalfASecondLaterForHalfASecond_NoSecondSneezeInCooldown()
+    public void Sneezing_SoundsAtOnce_ParticlesTissueAndHitboxHalfASecondLaterForHalfASecond_NoSecondSneezeInCooldown()
     {
         Launch();
         Character one = Mages[0].GetComponent<Character>();
+        one.transform.localEulerAngles = new Vector3(0, 90, 0);
         CapsuleCollider hitbox = one.transform.GetChild(1).GetComponent<CapsuleCollider>();
         Assert.Contains("event:/SFX/MageRShot", Printed(() => { Input.Press("Fire_GamePad_p1"); Engine.Frame(); }));
         Engine.Run(0.48f);
         Assert.False(hitbox.enabled || one.atchoum.isPlaying);
         Engine.Frame();
         Assert.True(hitbox.enabled && one.atchoum.isPlaying);
+        // A new tissue, pushed up and the way the turned mage faces (+x).
+        Vector3 push = Assert.Single(Object.FindObjectsOfType<Rigidbody>()).velocity;
+        Assert.Equal((1, 1, 0), (Math.Round(push.x, 2), Math.Round(push.y, 2), Math.Round(push.z, 2)));
         Assert.DoesNotContain("MageRShot", Printed(() => { Input.Press("Fire_GamePad_p1"); Engine.Run(0.5f); }));
         Assert.False(hitbox.enabled);
     }
